@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace App.Gui {
+  public class BossHealthBar : MonoBehaviour {
+    public Transform healthBarPosition;
+
+    private RectTransform rectTransform;
+
+    private void Awake() {
+      rectTransform = this.GetComponentSafe<RectTransform>();
+    }
+
+    private void LateUpdate() {
+      var viewportPosition = Camera.main.WorldToViewportPoint(healthBarPosition.position);
+      rectTransform.anchorMin = viewportPosition;
+      rectTransform.anchorMax = viewportPosition;
+    }
+  }
+}

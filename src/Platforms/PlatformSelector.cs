@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace App.Platforms {
+    public class PlatformSelector : ScriptableObject {
+        public PlatformType platform;
+        public AdTestType adTest;
+    }
+}
