@@ -9,7 +9,7 @@ namespace App.Gdpr {
 
     // Use this for initialization
     void Start() {
-      if (platformSelector.platform == Platform.Browser) {
+      if (platformSelector.platform == PlatformType.Web) {
         if (!PlayerPrefs.HasKey("gdpr-accepted")) {
           popUp.SetActive(true);
         }

@@ -11,7 +11,7 @@ namespace App.Gui {
     }
 
     private void LateUpdate() {
-      var viewportPosition = Camera.main.WorldToViewportPoint(healthBarPosition.position);
+      var viewportPosition = UnityEngine.Camera.main.WorldToViewportPoint(healthBarPosition.position);
       rectTransform.anchorMin = viewportPosition;
       rectTransform.anchorMax = viewportPosition;
     }

@@ -32,7 +32,7 @@ namespace App.Player {
             private set;
         }
 
-        public void Move(float horizontalInput, bool jump) {
+        public void Move(float horizontalInput, bool jump = false) {
             this.horizontalInput = horizontalInput;
 
             if (jump && grounder.Grounded()) {

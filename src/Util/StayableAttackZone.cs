@@ -1,4 +1,4 @@
-using App.GUI;
+using App.Gui;
 using System;
 using UnityEngine;
 

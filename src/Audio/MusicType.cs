@@ -1,0 +1,5 @@
+namespace App.Audio {
+    public enum MusicType {
+        Silence
+    }
+}

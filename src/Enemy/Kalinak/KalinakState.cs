@@ -1,0 +1,11 @@
+namespace App.Enemy.Kalinak {
+    public enum KalinakState {
+        Waiting,
+        MovingLeft,
+        MovingToEdo,
+        StandBeforeEdo,
+        RollingMoney,
+        SnortEdo,
+        RunAway
+    }
+}

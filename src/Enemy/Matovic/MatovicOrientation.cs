@@ -1,0 +1,7 @@
+namespace App.Enemy.Matovic {
+    public enum MatovicOrientation {
+        Left,
+        Front,
+        Right
+    }
+}

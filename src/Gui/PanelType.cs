@@ -1,0 +1,6 @@
+namespace App.Gui {
+    public enum PanelType {
+        Game,
+        Pause
+    }
+}

@@ -1,0 +1,9 @@
+namespace App.InputHandling {
+    public enum InputCode {
+        Left,
+        Right,
+        Jump,
+        Shot,
+        Kick
+    }
+}

@@ -1,0 +1,4 @@
+namespace App.Platforms {
+    public enum AdTestType {
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Platforms {
+    public enum PlatformType {
+        Web,
+        Mobile
+    }
+}

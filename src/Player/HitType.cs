@@ -1,0 +1,10 @@
+namespace App.Player {
+    public enum HitType {
+        Kick,
+        Tornado,
+        Bullet,
+        Laser,
+        KiskaTable,
+        SulikPunch
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Spawn {
+    public enum OurManType {
+        Kalinak,
+        Edo
+    }
+}
