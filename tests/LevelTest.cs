@@ -22,6 +22,14 @@ public abstract class LevelTest {
         Program.Hold(null, (int)Math.Ceiling(seconds / Engine.FrameSeconds - 0.001));
     }
 
+    // runs frames until the condition holds, failing after maxSeconds
+    protected static void WaitUntil(Func<bool> condition, float maxSeconds = 10) {
+        for (var frames = 0; !condition(); frames++) {
+            Xunit.Assert.True(frames < maxSeconds / Engine.FrameSeconds, "timed out");
+            Engine.Frame();
+        }
+    }
+
     protected static void Press(KeyCode key) {
         Program.Hold(key, 1);
     }
@@ -36,7 +44,7 @@ public abstract class LevelTest {
         return talker.bubble.activeSelf ? talker.bubbleText.text : null;
     }
 
-    // a character of the level's kind standing on the ground at x, or an object with a Health and a Talker
+    // an object standing at x with a Health and a Talker
     protected static GameObject Speaker(string name, float x) {
         var speaker = Program.Make(name, new Vector3(x, 0.5f));
         speaker.AddComponent<Health>();

@@ -4,6 +4,7 @@ namespace UnityEngine {
         public Vector2 velocity;
         public float mass = 1f;
         public float gravityScale = 1f;
+        public float drag;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
 
