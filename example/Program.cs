@@ -25,15 +25,12 @@ public static class Program {
                 Console.WriteLine("type a key (Right, Left, Jump, Kick, Shot or Wait) and a number of frames, as: Right 60");
                 continue;
             }
-            Hold(words[0] == "Wait" ? (KeyCode?)null : Keys[(int)code], frames);
+            Hold(words[0] == "Wait" ? (KeyCode?)null : InputHandler.Key(code), frames);
             Console.WriteLine("player at {0} health {1:0.##} lives {2} money {3}; cat health {4}", player.transform.position,
                 health.CurrentHealth, player.GetComponent<PlayerController>().lifeCount, player.GetComponent<Inventory>().HasMoney ? "yes" : "no",
                 catHealth == null ? "gone" : catHealth.CurrentHealth.ToString("0.##"));
         }
     }
-
-    // the keyboard keys of InputCode Left, Right, Jump, Shot and Kick
-    public static readonly KeyCode[] Keys = { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Space, KeyCode.X, KeyCode.Z };
 
     public static void Hold(KeyCode? key, int frames) {
         if (key.HasValue) {

@@ -16,7 +16,7 @@ namespace App.InputHandling {
             mobileInput = ServiceLocator.Get<MobileInput>(false);
         }
 
-        private static KeyCode Key(InputCode code) {
+        public static KeyCode Key(InputCode code) {
             switch (code) {
                 case InputCode.Left:
                     return KeyCode.LeftArrow;

@@ -23,7 +23,7 @@ namespace UnityEngine {
                 }
                 if (field.FieldType.IsArray) {
                     field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                } else if (field.FieldType.IsClass && field.FieldType != typeof(string) && (field.FieldType.Attributes & TypeAttributes.Serializable) != 0) {
+                } else if (field.FieldType.IsClass && field.FieldType != typeof(string) && field.FieldType.IsDefined(typeof(SerializableAttribute), false)) {
                     field.SetValue(component, Activator.CreateInstance(field.FieldType));
                 }
             }
