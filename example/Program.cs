@@ -44,12 +44,25 @@ public static class Program {
         }
     }
 
+    // The level's layers beside Default (0), which holds the other characters; 17 (what HideKalinakTrigger hides: our
+    // men) and 18 (where HealthDamageInteraction puts the dead) are the scripts' own.
+    public const int GroundLayer = 8, FeetLayer = 9, KickZoneLayer = 10, PickupLayer = 11, BulletLayer = 12, PlayerLayer = 13;
+
     // The level: the player and what his scripts find, ground, money and a heal box on the way right, a cat further on.
     public static GameObject BuildLevel() {
+        // the physics settings' layer matrix: feet meet only what can be stood on, a kick only who can be hit, and our
+        // men walk through the player (Kalinak takes the money from within 0.7 of him)
+        for (var layer = 0; layer < 32; layer++) {
+            Physics2D.IgnoreLayerCollision(FeetLayer, layer, layer != GroundLayer);
+            Physics2D.IgnoreLayerCollision(KickZoneLayer, layer, layer != 0 && layer != 17);
+        }
+        Physics2D.IgnoreLayerCollision(PlayerLayer, 17);
         var player = Character("Player", new Vector3(0, 0.5f), true);
+        player.layer = PlayerLayer;
         player.GetComponent<HealthDamageInteraction>().destroy = false;
         var sprite = player.transform.GetChild(0);
         var zone = Make("KickZone", new Vector3(0.9f, 0.1f), sprite);
+        zone.layer = KickZoneLayer;
         Box(zone, 0.8f, 0.6f, true);
         zone.AddComponent<StayableAttackZone>();
         var fight = player.AddComponent<FightController>();
@@ -59,6 +72,7 @@ public static class Program {
         fight.strikeClips = new[] { new AudioClip { name = "strike" } };
         var bullet = Make("Bullet", Vector3.zero);
         bullet.SetActive(false);
+        bullet.layer = BulletLayer;
         Body(bullet).bodyType = RigidbodyType2D.Kinematic;
         Box(bullet, 0.3f, 0.3f, true);
         bullet.AddComponent<Bullet>();
@@ -95,17 +109,15 @@ public static class Program {
         follower.offset = new Vector3(0, 1, -10);
         Make("Main Camera", Vector3.zero, cameraContainer.transform, "MainCamera").AddComponent<Camera>();
 
-        Box(Make("Ground", new Vector3(50, -1)), 200, 2);
-        Box(Make("Money", new Vector3(3, 0.5f), null, "Money"), 0.5f, 0.5f, true);
-        Box(Make("HealBox", new Vector3(6, 0.5f), null, "HealBox"), 0.5f, 0.5f, true);
+        Box(Make("Ground", new Vector3(50, -1)), 200, 2).gameObject.layer = GroundLayer;
+        Box(Make("Money", new Vector3(3, 0.5f), null, "Money"), 0.5f, 0.5f, true).gameObject.layer = PickupLayer;
+        Box(Make("HealBox", new Vector3(6, 0.5f), null, "HealBox"), 0.5f, 0.5f, true).gameObject.layer = PickupLayer;
 
         var cat = Character("Cat", new Vector3(30, 0.5f), false);
         var catZone = Make("CatAttackZone", new Vector3(-0.7f, 0), cat.transform.GetChild(0), "LookForRoot");
         Box(catZone, 0.6f, 0.8f, true);
         catZone.AddComponent<AttackZone>();
         catZone.AddComponent<MyRoot>().myRoot = cat.transform;
-        cat.transform.GetChild(1).gameObject.tag = "LookForRoot";
-        cat.transform.GetChild(1).gameObject.AddComponent<MyRoot>().myRoot = cat.transform;
         var catScript = cat.AddComponent<Cat>();
         catScript.spriteAnimator = cat.GetComponent<HitHandler>().spriteAnimator;
         catScript.idleSequence = Sprites("cat-idle");
@@ -121,18 +133,21 @@ public static class Program {
     }
 
     // A walking character: body and box, a sprite child with its animator, a Grounder trigger under the feet,
-    // CharacterController2d, Health, HitHandler, HealthDamageInteraction and a Talker.
+    // CharacterController2d, Health, HitHandler, HealthDamageInteraction and a Talker. Its drag brings it to rest
+    // within about a second, and its speed changes fast enough to reach maxMoveVelocity against that drag.
     public static GameObject Character(string name, Vector3 position, bool right) {
         var character = Make(name, position, null, name);
-        Body(character);
+        Body(character).drag = 5;
         Box(character, 1, 1);
         var sprite = Make(name + "Sprite", Vector3.zero, character.transform);
         var renderer = sprite.AddComponent<SpriteRenderer>();
         var feet = Make(name + "Feet", new Vector3(0, -0.5f), character.transform);
+        feet.layer = FeetLayer;
         Box(feet, 0.8f, 0.2f, true);
         feet.AddComponent<Grounder>();
         var move = character.AddComponent<CharacterController2d>();
         move.handleOrientation = true;
+        move.velocityChangeSpeed = 30;
         move.spriteIsRight = move.initRight = right;
         move.spriteTransform = sprite.transform;
         character.AddComponent<Health>();

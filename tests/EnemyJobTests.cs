@@ -33,9 +33,11 @@ public class EnemyJobTests : LevelTest {
         Assert.Equal("Hiss!", Said(cat));
         Assert.Equal(1f, PlayerHealth.CurrentHealth);
 
-        Wait(1.25f);
+        Wait(1.1f);
+        WaitUntil(() => PlayerHealth.CurrentHealth < 1, 0.2f);
         Assert.Equal(0.75f, PlayerHealth.CurrentHealth, 3);
         Assert.Equal(-4f, player.GetComponent<Rigidbody2D>().velocity.x, 3);
+        WaitUntil(() => cat.GetComponentInChildren<Grounder>().Grounded(), 1);
         Wait(0.1f);
         Assert.True(cat.GetComponent<Rigidbody2D>().velocity.x > 0);
     }
@@ -131,7 +133,8 @@ public class EnemyJobTests : LevelTest {
         Assert.Null(Said(danko));
 
         var ship = Program.Make("Ship", new Vector3(0, 0), null, "Ship");
-        Program.Body(ship);
+        ship.layer = Program.GroundLayer;
+        Program.Body(ship).bodyType = RigidbodyType2D.Kinematic;
         Program.Box(ship, 2, 0.5f);
         Wait(0.1f);
         Assert.NotNull(Said(danko));
@@ -163,7 +166,6 @@ public class EnemyJobTests : LevelTest {
         controller.edoShakeDelay = controller.edoShrinkDelay = 0.5f;
         Program.Box(Program.Make("HideKalinak", new Vector3(19, 0.5f)), 1, 3, true).gameObject.AddComponent<HideKalinakTrigger>();
         var body = kalinak.GetComponent<Rigidbody2D>();
-        body.drag = 5;
 
         Place(player, 8);
         Wait(0.5f);

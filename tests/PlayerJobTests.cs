@@ -10,44 +10,58 @@ using Xunit;
 public class PlayerJobTests : LevelTest {
     private PlayerController Controller => player.GetComponent<PlayerController>();
     private SpriteAnimator Animator => Controller.spriteAnimator;
+    private Rigidbody2D Body => player.GetComponent<Rigidbody2D>();
 
     [Fact]
-    public void Walk_speeds_up_to_the_limit_turns_and_animates() {
-        Wait(0.1f);
-        Assert.Same(Controller.idleSequence, Animator.spriteSequence);
-
+    public void Walk_speeds_up_to_the_limit_turns_animates_and_comes_to_rest() {
         Program.Hold(KeyCode.RightArrow, 60);
-        Assert.Equal(5f, player.GetComponent<Rigidbody2D>().velocity.x, 3);
+        Assert.Equal(5f, Body.velocity.x, 0);
         Assert.True(player.transform.position.x > 3);
         Assert.Same(Controller.walkSequence, Animator.spriteSequence);
 
         Program.Hold(KeyCode.LeftArrow, 5);
         Assert.False(player.GetComponent<CharacterController2d>().RightOrientation);
         Assert.True(player.transform.GetChild(0).localScale.x < 0);
+        Wait(1.5f);
+        Assert.Same(Controller.idleSequence, Animator.spriteSequence);
+        Assert.Equal(0.5f, player.transform.position.y, 3);
     }
 
     [Fact]
-    public void Jump_only_from_the_ground() {
+    public void Jump_only_from_the_ground_not_a_pickup_and_lands() {
         Wait(0.1f);
         Press(KeyCode.Space);
-        Assert.Equal(5f, player.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Assert.Equal(5f, Body.velocity.y, 3);
         Assert.Same(Controller.jumpSequence, Animator.spriteSequence);
         Assert.Equal("Hop!", Said(player));
 
-        Wait(0.5f);
+        Wait(0.3f);
+        Place(player, 3, 1.3f);
+        Wait(0.02f);
         Press(KeyCode.Space);
-        Assert.Equal(5f, player.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Assert.True(Body.velocity.y < 0);
+        Wait(0.8f);
+        Assert.Equal(0.5f, player.transform.position.y, 3);
+        Press(KeyCode.Space);
+        Assert.Equal(5f, Body.velocity.y, 3);
     }
 
     [Fact]
-    public void Kick_hits_through_MyRoot_once_a_punch_and_pauses_after_three() {
+    public void Kick_hits_through_MyRoot_once_a_punch_not_a_pickup_and_pauses_after_three() {
         cat.GetComponent<Cat>().enabled = false;
         cat.GetComponent<Health>().maxHealth = 10;
         cat.GetComponent<HitHandler>().kickThrowVelocity = Vector2.zero;
         Place(cat, 2);
+        Place(player, 5);
         Wait(0.1f);
-
         var fight = player.GetComponent<FightController>();
+        Press(KeyCode.Z);
+        Wait(0.6f);
+        Assert.NotNull(GameObject.FindWithTag("HealBox"));
+        Assert.False(fight.strikeAudioSource.isPlaying);
+
+        Place(player, 0);
+        Wait(0.1f);
         Press(KeyCode.Z);
         Assert.True(fight.missAudioSource.isPlaying);
         Assert.True(Controller.kickEffect.activeSelf);

@@ -90,7 +90,7 @@ public class RuleTests : LevelTest {
         Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
         Wait(0.4f);
         Assert.Equal(1f, PlayerHealth.CurrentHealth);
-        Wait(0.2f);
+        WaitUntil(() => PlayerHealth.CurrentHealth < 1, 0.2f);
         Assert.Equal(0.75f, PlayerHealth.CurrentHealth, 3);
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
         Assert.Equal(-4f, body.velocity.x, 3);

@@ -15,7 +15,8 @@ public class WorldJobTests : LevelTest {
     public void Ship_sails_between_its_targets_further_with_the_player_aboard_and_stops_with_its_captain_dead() {
         var captain = Program.Make("Captain", Vector3.zero).AddComponent<Health>();
         var ship = Program.Make("Ship", new Vector3(10, 2), null, "Ship");
-        Program.Body(ship);
+        ship.layer = Program.GroundLayer;
+        Program.Body(ship).gravityScale = 0;
         Program.Box(ship, 3, 0.5f);
         var script = ship.AddComponent<Ship>();
         script.target1 = Program.Make("Target1", new Vector3(5, 0)).transform;

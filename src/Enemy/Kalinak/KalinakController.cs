@@ -154,7 +154,7 @@ namespace App.Enemy.Kalinak {
         characterController.velocityChangeSpeed *= fastMotionMultiplier;
         characterController.maxMoveVelocity *= fastMotionMultiplier;
         pauseTimer.Run(runAwayDelay);
-        runAwaySoundTimer.Run(runAwayDelay);
+        runAwaySoundTimer.Run(runAwaySoundDelay);
       }
 
       if (runAwaySoundTimer.Done()) {
