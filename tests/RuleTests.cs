@@ -100,6 +100,10 @@ public class RuleTests : LevelTest {
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
         Wait(0.6f);
         Assert.Equal(0.75f, PlayerHealth.CurrentHealth, 3);
+
+        hitHandler.HandleHit(0.25f, HitType.Tornado, true, 0, 0.5f, Vector2.right);
+        WaitUntil(() => PlayerHealth.CurrentHealth < 0.75f, 0.6f);
+        Assert.Equal(4f, body.velocity.x, 3);
     }
 
     [Fact]

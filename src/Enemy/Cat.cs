@@ -245,7 +245,7 @@ namespace App.Enemy {
                 }
             }
 
-            if (!health.Dead() && playerHitted && attackZone.Triggered) {
+            if (!health.Dead() && !playerHitted && attackZone.Triggered) {
                 if (!stayBackTimer.Running() || stayBackTimer.GetProgressInSeconds() > 1.0f)
                 {
                     HitPlayer();

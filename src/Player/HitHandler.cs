@@ -123,7 +123,7 @@ namespace App.Player {
 
                 health.ApplyDamage(damage);
 
-                Throw(HitType.Tornado, false, throwDirection);
+                Throw(HitType.Tornado, throwDirection.x > 0, throwDirection);
 
                 if (talker != null) {
                     if (hitTalkerItems.Length > 0) {
