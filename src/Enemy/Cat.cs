@@ -126,12 +126,12 @@ namespace App.Enemy {
             int moveDir = 0;
 
             var distance = (transform.position - player.position).magnitude;
-            var leftFlag = transform.position.x >= player.position.x;
+            var playerIsLeft = transform.position.x >= player.position.x;
 
             if (meowTimer.Done())
             {
                 meowTimer.Run(Random.Range(minMeowInterval, maxMeowInterval));
-                if (leftFlag && distance < meowDistance && !talker.Running() && !health.Dead())
+                if (playerIsLeft && distance < meowDistance && !talker.Running() && !health.Dead())
                 {
                     talker.Run(meowTalks[Random.Range(0, meowTalks.Length)]);
                 }

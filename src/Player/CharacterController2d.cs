@@ -81,12 +81,12 @@ namespace App.Player {
             var changed = RightOrientation != right;
             RightOrientation = right;
 
-            float a = Mathf.Abs(spriteTransform.localScale.x);
+            float scaleX = Mathf.Abs(spriteTransform.localScale.x);
             if (right != spriteIsRight) {
-                a *= -1;
+                scaleX *= -1;
             }
 
-            spriteTransform.localScale = new Vector3(a, spriteTransform.localScale.y, spriteTransform.localScale.z);
+            spriteTransform.localScale = new Vector3(scaleX, spriteTransform.localScale.y, spriteTransform.localScale.z);
 
             if (OnOrientationChange != null && changed) {
                 OnOrientationChange(right);

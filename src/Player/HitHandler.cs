@@ -144,53 +144,53 @@ namespace App.Player {
             }
 
             if (_rigidbody != null) {
-                Vector2 a = Vector2.zero;
+                Vector2 throwVelocity = Vector2.zero;
                 if (hitType == HitType.Kick) {
-                    a = kickThrowVelocity;
+                    throwVelocity = kickThrowVelocity;
                 } else if (hitType == HitType.Tornado) {
-                    a = tornadoThrowVelocity;
+                    throwVelocity = tornadoThrowVelocity;
                 } else if (hitType == HitType.KiskaTable) {
-                    a = kiskaTableThrowVelocity;
+                    throwVelocity = kiskaTableThrowVelocity;
                 } else if (hitType == HitType.SulikPunch) {
-                    a = sulikPunchVelocity;
+                    throwVelocity = sulikPunchVelocity;
                 } else if (hitType == HitType.Bullet) {
                     if (health.Dead()) {
-                        a = bulletThrowVelocity;
+                        throwVelocity = bulletThrowVelocity;
                     }
                 } else if (hitType == HitType.Laser) {
-                    a = laserThrowVelocity;
+                    throwVelocity = laserThrowVelocity;
                 }
 
                 if (!rightDirection) {
-                    a.x *= -1;
+                    throwVelocity.x *= -1;
                 }
 
                 if (hitType == HitType.Bullet || hitType == HitType.Laser) {
-                    var finalVelocity = _rigidbody.velocity + a;
+                    var finalVelocity = _rigidbody.velocity + throwVelocity;
 
-                    if (a.x >= 0) {
-                        if (finalVelocity.x > a.x) {
-                            finalVelocity.x = Mathf.Max(a.x, _rigidbody.velocity.x);
+                    if (throwVelocity.x >= 0) {
+                        if (finalVelocity.x > throwVelocity.x) {
+                            finalVelocity.x = Mathf.Max(throwVelocity.x, _rigidbody.velocity.x);
                         }
-                    } else if (a.x < 0) {
-                        if (finalVelocity.x < a.x) {
-                            finalVelocity.x = Mathf.Min(a.x, _rigidbody.velocity.x);
+                    } else if (throwVelocity.x < 0) {
+                        if (finalVelocity.x < throwVelocity.x) {
+                            finalVelocity.x = Mathf.Min(throwVelocity.x, _rigidbody.velocity.x);
                         }
                     }
 
-                    if (a.y >= 0) {
-                        if (finalVelocity.y > a.y) {
-                            finalVelocity.y = Mathf.Max(a.y, _rigidbody.velocity.y);
+                    if (throwVelocity.y >= 0) {
+                        if (finalVelocity.y > throwVelocity.y) {
+                            finalVelocity.y = Mathf.Max(throwVelocity.y, _rigidbody.velocity.y);
                         }
-                    } else if (a.y < 0) {
-                        if (finalVelocity.y < a.y) {
-                            finalVelocity.y = Mathf.Min(a.y, _rigidbody.velocity.y);
+                    } else if (throwVelocity.y < 0) {
+                        if (finalVelocity.y < throwVelocity.y) {
+                            finalVelocity.y = Mathf.Min(throwVelocity.y, _rigidbody.velocity.y);
                         }
                     }
 
                     _rigidbody.velocity = finalVelocity;
                 } else {
-                    _rigidbody.velocity = a;
+                    _rigidbody.velocity = throwVelocity;
                 }
             }
 

@@ -75,9 +75,9 @@ namespace App.Enemy.Boss
             cameraShake.permanentShake = true;
             shakeTimer.Run(shakeDuration);
             musicManager.SetType(MusicType.Silence);
-            foreach (var obect in ServiceLocator.GetGameObjects("Cat"))
+            foreach (var cat in ServiceLocator.GetGameObjects("Cat"))
             {
-                obect.GetComponentSafe<HitHandler>().HandleHit(1.0f, HitType.Laser, true);
+                cat.GetComponentSafe<HitHandler>().HandleHit(1.0f, HitType.Laser, true);
             }
         }
     }

@@ -5,9 +5,9 @@ namespace App.Enemy.Kiska {
   public class DeskAttackZone : MonoBehaviour {
     public event Action OnHitPlayer;
     private Transform player;
-    private bool playeIn;
+    private bool playerIn;
 
-    public bool PlayerIn => playeIn;
+    public bool PlayerIn => playerIn;
 
     private void Awake() {
       player = ServiceLocator.GetGameObject("Player").transform;
@@ -15,7 +15,7 @@ namespace App.Enemy.Kiska {
 
     private void OnCollisionEnter2D(Collision2D collision) {
       if (collision.transform.Equals(player)) {
-        playeIn = true;
+        playerIn = true;
         if (OnHitPlayer != null) {
           OnHitPlayer();
         }
@@ -24,7 +24,7 @@ namespace App.Enemy.Kiska {
 
     private void OnCollisionExit2D(Collision2D collision) {
       if (collision.transform.Equals(player)) {
-        playeIn = false;
+        playerIn = false;
       }
     }
   }
