@@ -205,8 +205,7 @@ namespace App.Enemy {
                                     }
                                     else if (shotTimer.Done())
                                     {
-                                        var rightOrientation2 = characterController.RightOrientation ? Vector2.right : Vector2.left;
-                                        shotController.Shot(rightOrientation2, characterController.RightOrientation, false);
+                                        shotController.Shot(characterController.RightOrientation ? Vector2.right : Vector2.left, characterController.RightOrientation, false);
                                         shotTimer.Run(Random.Range(0.6f, 2.7f));
                                         shotAnimationTimer.Run(shotAnimationDuration);
                                         spriteAnimator.SetSquence(throwSequence);

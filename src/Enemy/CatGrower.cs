@@ -11,7 +11,7 @@ namespace App.Enemy {
                 return;
             }
 
-            transform.localScale = Vector3.MoveTowards(transform.localScale, new Vector3(1, 1, 1), Time.deltaTime * growSpeed);
+            transform.localScale = Vector3.MoveTowards(transform.localScale, Vector3.one, Time.deltaTime * growSpeed);
         }
     }
 }

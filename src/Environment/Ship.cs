@@ -41,15 +41,13 @@ namespace App.Environment {
       if (captainHealth == null || captainHealth.Dead()) {
         _rigidbody.velocity = new Vector2(Mathf.MoveTowards(_rigidbody.velocity.x, 0, velocityChangeSpeed * Time.fixedDeltaTime), 0);
       } else if (goingRight) {
-        Transform currentTarget = rightTarget;
         _rigidbody.velocity = new Vector2(Mathf.Clamp(currentMove + velocityChangeSpeed * Time.fixedDeltaTime, -maxMoveVelocity, maxMoveVelocity), 0);
-        if (transform.position.x > currentTarget.position.x) {
+        if (transform.position.x > rightTarget.position.x) {
           goingRight = false;
         }
       } else {
-        Transform currentTarget = target1;
         _rigidbody.velocity = new Vector2(Mathf.Clamp(currentMove - velocityChangeSpeed * Time.fixedDeltaTime, -maxMoveVelocity, maxMoveVelocity), 0);
-        if (transform.position.x < currentTarget.position.x) {
+        if (transform.position.x < target1.position.x) {
           goingRight = true;
         }
       }

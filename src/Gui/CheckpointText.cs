@@ -12,7 +12,7 @@ namespace App.Gui {
 
     private void Update() {
       if (hideTimer.Done()) {
-        (gameObject).SetActive(false);
+        gameObject.SetActive(false);
         return;
       }
     }
