@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class WorldJobTests : LevelTest {
+public class WorldTests : LevelTest {
     [Fact]
     public void Ship_sails_between_its_targets_further_with_the_player_aboard_and_stops_with_its_captain_dead() {
         var captain = Program.Make("Captain", Vector3.zero).AddComponent<Health>();

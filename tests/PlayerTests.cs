@@ -7,7 +7,7 @@ using Assets.Scripts.App.Util;
 using UnityEngine;
 using Xunit;
 
-public class PlayerJobTests : LevelTest {
+public class PlayerTests : LevelTest {
     private PlayerController Controller => player.GetComponent<PlayerController>();
     private SpriteAnimator Animator => Controller.spriteAnimator;
     private Rigidbody2D Body => player.GetComponent<Rigidbody2D>();

@@ -15,7 +15,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class EnemyJobTests : LevelTest {
+public class EnemyTests : LevelTest {
     private Cat CatScript => cat.GetComponent<Cat>();
     private GameObject BulletPrefab => player.GetComponent<ShotController>().bulletPrefab;
 
